@@ -214,7 +214,7 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
             // Try to search inside plattform menager coordinator
             Assembly assembly = Assembly.GetExecutingAssembly();
             // Directory of this assembly; the navigator DLL is expected to sit beside it.
-            String path = assembly.Location.Substring(0, assembly.Location.LastIndexOf("\\"));
+            String path = assembly.Location.Substring(0, assembly.Location.LastIndexOf(Path.DirectorySeparatorChar));
             //Search for referenced assembly version of deviceAdapterInterface
             AssemblyName[] referencedAssemblys = assembly.GetReferencedAssemblies();
             String deviceLibVersion = "";
@@ -227,7 +227,7 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
                 if (referencedAssemblys[i].Name.Contains("PlatformNavigator"))
                 {
                     foundDeviceLibAss = true;
-                    String fileName = path + "\\" + referencedAssemblys[i].Name.ToString() + ".dll";
+                    String fileName = path + Path.DirectorySeparatorChar + referencedAssemblys[i].Name.ToString() + ".dll";
                     assNavigator = Assembly.LoadFile(fileName);
                 }                
                 ++i;

@@ -300,9 +300,7 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
 
         private void DialogDeviceSelectionFrame_HelpRequested(object sender, EventArgs hlpevent)
         {
-            // The help id is stored as a resource string, and Int32.Parse throws if it is not
-            // numeric.
-            coordinator.DisplayHelpMessage(Int32.Parse(Contents.IDS_HELP_PLATFORM_MANAGER_COORDINATOR_PREFERENCES), "");
+            coordinator.DisplayHelpMessage(0, Contents.IDS_HELP_PLATFORM_MANAGER_COORDINATOR_PREFERENCES);
         }
 
         private void Button_Cancel_Click(object sender, EventArgs e)

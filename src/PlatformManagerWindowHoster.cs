@@ -110,10 +110,6 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
 			m_trayNotification.ShowBalloonTip(2000);
 		}
 
-        /// <summary>
-        /// Handler is not wired up in InitializeComponent, so double-clicking the icon does nothing
-        /// unless it is attached elsewhere.
-        /// </summary>
         private void m_trayNotification_MouseDoubleClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             m_trayNotification.Visible = false;
@@ -406,6 +402,7 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
 			this.m_trayNotification.Text				= Resources.Contents.IDS_PRODUCT_NAME;
 			this.m_trayNotification.Visible			= true;
 			this.m_trayNotification.MouseMove		+= new MouseEventHandler( this.m_trayNotification_MouseMove );
+			this.m_trayNotification.MouseDoubleClick	+= new MouseEventHandler( this.m_trayNotification_MouseDoubleClick );
 
             this.ResumeLayout(false);
 
