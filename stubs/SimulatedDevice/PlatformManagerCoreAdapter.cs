@@ -57,12 +57,23 @@ namespace torneTec.ConfigurationDesk.PlatformManager.SimulatedDevice
             {
                 Directory.CreateDirectory(folder);
                 watcher = new FileSystemWatcher(folder);
-                watcher.Created += delegate(object sender, FileSystemEventArgs e) { Connect(e.FullPath); };
-                watcher.Deleted += delegate(object sender, FileSystemEventArgs e) { Disconnect(e.FullPath); };
+                // The watcher's events may come on several threads at once: they are raised one
+                // at a time, as a device event manager raises them.
+                watcher.Created += delegate(object sender, FileSystemEventArgs e)
+                {
+                    lock (watcher) Connect(e.FullPath);
+                };
+                watcher.Deleted += delegate(object sender, FileSystemEventArgs e)
+                {
+                    lock (watcher) Disconnect(e.FullPath);
+                };
                 watcher.Renamed += delegate(object sender, RenamedEventArgs e)
                 {
-                    Disconnect(e.OldFullPath);
-                    Connect(e.FullPath);
+                    lock (watcher)
+                    {
+                        Disconnect(e.OldFullPath);
+                        Connect(e.FullPath);
+                    }
                 };
                 watcher.EnableRaisingEvents = true;
             }
