@@ -33,14 +33,14 @@ namespace torneTec.Common.MessageHandler
             Severity = severity;
         }
 
-        public Severity Severity { get; private set; }
+        internal Severity Severity { get; private set; }
         public String ModuleName { get; set; }
         public Int32 MainModuleNumber { get; set; }
         public Int32 SubModuleNumber { get; set; }
         public Int32 MessageCode { get; set; }
         public DialogFormat DialogFormat { get; set; }
 
-        public IList<Object> Parameters
+        internal IList<Object> Parameters
         {
             get { return parameters; }
         }
