@@ -1,10 +1,14 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Drawing;
+using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using torneTec.Common.DeviceLib;
+using torneTec.Common.PlatformNavigator;
 using torneTec.ConfigurationDesk.PlatformManager;
+using torneTec.ConfigurationDesk.PlatformManagerCoordinator;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -133,6 +137,54 @@ namespace PlatformManagerCoordinator.Tests
 
                 Assert.True(TestHost.Pump(() => update.IsCompleted));
                 Assert.Equal("New name", node.Text);
+            }
+        }
+
+        [Fact]
+        public void WindowOnSizeResizesTheHosterInPlace()
+        {
+            using (TestHost host = new TestHost().Start())
+            {
+                host.Coordinator.WindowOnSize(250, 180);
+                TestHost.Pump(() => false, 0.5);
+                host.Coordinator.WindowOnSize(280, 220);
+                TestHost.Pump(() => false, 0.5);
+
+                Assert.Equal(new Size(280, 220), host.Hoster.Size);
+                Assert.Equal(Point.Empty, host.Hoster.Location);
+            }
+        }
+
+        [Fact]
+        public void WindowShowContextShowsTheSelectedNodesMenu()
+        {
+            using (TestHost host = new TestHost())
+            {
+                host.AddDevice("Bench rig");
+                host.Start();
+                host.Tree.SelectedNode = host.Node("Bench rig");
+                ContextMenuStrip menu = (ContextMenuStrip)typeof(PlatformNavigatorController).GetField("contextMenu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host.Hoster.m_plNaviController);
+
+                host.Coordinator.WindowShowContext(10, 10, false);
+
+                Assert.True(menu.Visible);
+                Assert.Equal("Bench rig", menu.Items[0].Text);
+                menu.Close();
+            }
+        }
+
+        [Fact]
+        public void ATrayUpdateShowsTheTrayIconAndADoubleClickHidesIt()
+        {
+            using (TestHost host = new TestHost().Start())
+            {
+                NotifyIcon tray = (NotifyIcon)typeof(PlatformManagerWindowHoster).GetField("m_trayNotification", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host.Hoster);
+
+                host.Coordinator.OnUpdate(null, new UpdateEventArgs("PL_MGR_UPDATE_TYPE_TRAY", "Title", "Text"));
+                Assert.True(tray.Visible);
+                typeof(NotifyIcon).GetMethod("OnMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tray, new object[] { new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0) });
+
+                Assert.False(tray.Visible);
             }
         }
 

@@ -89,13 +89,14 @@ namespace PlatformManagerCoordinator.Tests
             return file;
         }
 
+        public PlatformManagerWindowHoster Hoster
+        {
+            get { return Application.OpenForms.OfType<PlatformManagerWindowHoster>().Last(); }
+        }
+
         public TreeView Tree
         {
-            get
-            {
-                Form hoster = Application.OpenForms.OfType<PlatformManagerWindowHoster>().Last();
-                return All(hoster).OfType<TreeView>().Single();
-            }
+            get { return All(Hoster).OfType<TreeView>().Single(); }
         }
 
         public static IEnumerable<Control> All(Control parent)

@@ -1,35 +1,25 @@
 /*
  * Stand-in for user32.dll's SetParent, which the coordinator calls through DllImport: on this
- * machine Windows Forms runs under Mono on X11, so the child's window is moved under the parent's
- * X11 window. Mono looks for it as libuser32.so beside the coordinator.
- *
- * Under Mono a control's handle is its client window, whose parent is the control's whole window:
- * the whole window is what moves under the new parent, and is then mapped there.
+ * machine Windows Forms runs under Mono, so the call goes to Mono's own Windows Forms driver,
+ * System.Windows.Forms.XplatUI.SetParent, which moves the child's window under the parent's and
+ * keeps its place there. Mono looks for it as libuser32.so beside the coordinator; the Mono
+ * functions below are those of the running mono.
  */
-#include <X11/Xlib.h>
+#include <mono/metadata/class.h>
+#include <mono/metadata/image.h>
+#include <mono/metadata/object.h>
 
-static Window parent_of(Display *display, Window window)
-{
-    Window root, parent, *children;
-    unsigned int count;
-    if (!XQueryTree(display, window, &root, &parent, &children, &count))
-        return 0;
-    if (children)
-        XFree(children);
-    return parent;
-}
-
-/* Returns the window's former parent, as SetParent does. */
+/* Returns what the driver returns, as SetParent returns the former parent. */
 void *SetParent(void *child, void *new_parent)
 {
-    Display *display = XOpenDisplay(NULL);
-    if (!display)
+    MonoImage *forms = mono_image_loaded("System.Windows.Forms");
+    if (!forms)
         return 0;
-    Window whole = parent_of(display, (Window)child);
-    Window former = parent_of(display, whole);
-    XReparentWindow(display, whole, (Window)new_parent, 0, 0);
-    XMapWindow(display, whole);
-    XSync(display, False);
-    XCloseDisplay(display);
-    return (void *)former;
+    MonoClass *xplatui = mono_class_from_name(forms, "System.Windows.Forms", "XplatUI");
+    MonoMethod *set_parent = xplatui ? mono_class_get_method_from_name(xplatui, "SetParent", 2) : 0;
+    if (!set_parent)
+        return 0;
+    void *args[] = { &child, &new_parent };
+    MonoObject *former = mono_runtime_invoke(set_parent, 0, args, 0);
+    return former ? *(void **)mono_object_unbox(former) : 0;
 }
