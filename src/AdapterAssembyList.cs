@@ -187,11 +187,11 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
             int count = 0;
             for (int i = 0; i < files.Length; i++)
             {
-                // IndexOf returns the first ".dll", so "a.dll.bak" yields ".dll.bak" and is
-                // rejected. A name without ".dll" makes IndexOf return -1 and Substring throw,
-                // which the caller's outer catch absorbs.
-                String fileExt = files[i].Substring(files[i].IndexOf(".dll"));
-                if (fileExt.Equals(".dll"))
+                // IndexOf returns the first ".dll" in any case, so "a.dll.bak" yields ".dll.bak"
+                // and is rejected. A name without ".dll" makes IndexOf return -1 and Substring
+                // throw, which the caller's outer catch absorbs.
+                String fileExt = files[i].Substring(files[i].IndexOf(".dll", StringComparison.OrdinalIgnoreCase));
+                if (fileExt.Equals(".dll", StringComparison.OrdinalIgnoreCase))
                 {
                     tmp[count] = files[i];
                     count++;

@@ -209,12 +209,8 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
                 // The placeholder is shown first, and only the matched device replaces it.
                 this.SetCustomControl(this.noDeviceProperties);
 
-                if (deviceList.Count == 0)
-                {
-
-                    // An empty list means no adapter is left to commit or cancel.
-                    CoreAdapter = null;
-                }
+                // No adapter is left to commit or cancel unless the selected device is found below.
+                CoreAdapter = null;
                 // A null argument keeps the earlier selection, so a rebuilt list can re-select the
                 // same device by reference.
                 if (IselectedDevice != null)

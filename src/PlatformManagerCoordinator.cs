@@ -151,8 +151,9 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
                             foreach (DeviceListItem item in deviceList)
                             {
                                 // Reference comparison; the loop does not break, so a duplicate
-                                // entry still only clears isNew.
-                                if (item.CommunicationObject == deviceCommunicationObject)
+                                // entry still only clears isNew. An item marked for removal has
+                                // left the tree, so a device that comes back is added anew.
+                                if (item.DeviceMarkedForRemoval == false && item.CommunicationObject == deviceCommunicationObject)
                                 {
                                     isNew = false;
                                 }
@@ -475,6 +476,10 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
 
                 deviceSelectionFrame.Text = Contents.Dialog_Frame_Text;
                 deviceSelectionFrame.ShowDialog();
+                // The shown device page belongs to its adapter, so it is taken out before the
+                // dialog is disposed.
+                deviceSelectionFrame.SetCustomControl(null);
+                deviceSelectionFrame.Dispose();
             }
             catch (System.SystemException)
             {

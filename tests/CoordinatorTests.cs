@@ -110,9 +110,11 @@ namespace PlatformManagerCoordinator.Tests
 
                 Assert.True(TestHost.Pump(() => host.Node("Busy rig") == null));
                 Assert.Contains("ERROR_DeviceRemoval", host.Output);
+                host.AddDevice("Busy rig", busy);
+                Assert.True(TestHost.Pump(() => host.Node("Busy rig") != null));
                 string second = host.AddDevice("Second rig");
                 Assert.True(TestHost.Pump(() => host.Node("Second rig") != null));
-                host.InPreferences(dialog => Assert.Equal(new[] { "Second rig" }, DeviceList(dialog)));
+                host.InPreferences(dialog => Assert.Equal(new[] { "Busy rig", "Second rig" }, DeviceList(dialog)));
                 Assert.False(busyPage.IsDisposed);
 
                 host.Online = false;
@@ -121,6 +123,7 @@ namespace PlatformManagerCoordinator.Tests
                 File.Delete(second);
 
                 Assert.True(TestHost.Pump(() => busyPage.IsDisposed && host.Node("Second rig") == null));
+                Assert.NotNull(host.Node("Busy rig"));
             }
         }
 

@@ -78,13 +78,14 @@ namespace PlatformManagerCoordinator.Tests
         }
 
         /// <summary>
-        /// A device connects: its file appears in the devices folder whole, with its name.
+        /// A device connects: its file appears in the devices folder whole, with its name, under a
+        /// new file name or, for a device that comes back, under its own.
         /// </summary>
-        public string AddDevice(string name)
+        public string AddDevice(string name, string file = null)
         {
             string written = Path.GetTempFileName();
             File.WriteAllText(written, name + Environment.NewLine);
-            string file = Path.Combine(Devices, Guid.NewGuid().ToString("N"));
+            file = file ?? Path.Combine(Devices, Guid.NewGuid().ToString("N"));
             File.Move(written, file);
             return file;
         }

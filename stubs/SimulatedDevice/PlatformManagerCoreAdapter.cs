@@ -19,8 +19,11 @@ namespace torneTec.ConfigurationDesk.PlatformManager.SimulatedDevice
         public event EventHandler<DeviceUpdateEventArgs> OnDeviceChanges;
         public event EventHandler<UpdateEventArgs> OnUpdateEvent;
 
-        // The event manager's part: the watched folder and the handle object of each device file.
+        // The event manager's part: the watched folder, the handle object of each device file, kept
+        // while the file is gone so that a device that comes back has the same handle, and the
+        // files that are connected.
         private readonly Dictionary<String, Object> handles = new Dictionary<String, Object>();
+        private readonly HashSet<String> connected = new HashSet<String>();
         private FileSystemWatcher watcher;
 
         // A device's part.
@@ -92,6 +95,7 @@ namespace torneTec.ConfigurationDesk.PlatformManager.SimulatedDevice
                 {
                     handles[file] = handle = file;
                 }
+                connected.Add(file);
             }
             RaiseDeviceChange(handle, DeviceState.DST_CONNECTED);
         }
@@ -101,11 +105,11 @@ namespace torneTec.ConfigurationDesk.PlatformManager.SimulatedDevice
             Object handle;
             lock (handles)
             {
-                if (!handles.TryGetValue(file, out handle))
+                if (!connected.Remove(file))
                 {
                     return;
                 }
-                handles.Remove(file);
+                handle = handles[file];
             }
             RaiseDeviceChange(handle, DeviceState.DST_DISCONNECTED);
         }
