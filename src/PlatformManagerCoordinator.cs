@@ -25,8 +25,8 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
     public class PlatformManagerCoordinator : IPlatformManagerCoordinator , ICoordinatorAccess, IDisposable
     {
         /// <summary>
-        /// Module numbers identify this component in every message built by m_messageWrapper; the
-        /// message classes repeat them as literals, so change both together.
+        /// Module numbers identify this component in every message built by m_messageWrapper and
+        /// in every message class.
         /// </summary>
         public static readonly int MAIN_MODUL_NUMBER = 6;
         public static readonly int SUB_MODUL_NUMBER = 1301;

@@ -13,8 +13,8 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator.Messages
         public Info_StartingPlatformCoordinator() : base(Severity.SV_INFO)
         {
             ModuleName = "Platform Manager";
-            MainModuleNumber = 6;
-            SubModuleNumber = 1301;
+            MainModuleNumber = PlatformManagerCoordinator.MAIN_MODUL_NUMBER;
+            SubModuleNumber = PlatformManagerCoordinator.SUB_MODUL_NUMBER;
             MessageCode = 1;
 
             DialogFormat = DialogFormat.DT_OK | DialogFormat.DT_INFORMATION;
@@ -28,8 +28,8 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator.Messages
             : base(Severity.SV_INFO)
         {
             ModuleName = "Platform Manager";
-            MainModuleNumber = 6;
-            SubModuleNumber = 1301;
+            MainModuleNumber = PlatformManagerCoordinator.MAIN_MODUL_NUMBER;
+            SubModuleNumber = PlatformManagerCoordinator.SUB_MODUL_NUMBER;
             MessageCode = 2;
 
             DialogFormat = DialogFormat.DT_OK | DialogFormat.DT_INFORMATION;
@@ -43,8 +43,8 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator.Messages
              base(Severity.SV_INFO)
          {
             ModuleName = "Platform Manager";
-            MainModuleNumber = 6;
-            SubModuleNumber = 1301;
+            MainModuleNumber = PlatformManagerCoordinator.MAIN_MODUL_NUMBER;
+            SubModuleNumber = PlatformManagerCoordinator.SUB_MODUL_NUMBER;
             MessageCode = 3;
 
             DialogFormat = DialogFormat.DT_OK | DialogFormat.DT_INFORMATION;
@@ -57,8 +57,8 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator.Messages
             base(Severity.SV_INFO)
         {
             ModuleName = "Platform Manager";
-            MainModuleNumber = 6;
-            SubModuleNumber = 1301;
+            MainModuleNumber = PlatformManagerCoordinator.MAIN_MODUL_NUMBER;
+            SubModuleNumber = PlatformManagerCoordinator.SUB_MODUL_NUMBER;
             MessageCode = 4;
 
             DialogFormat = DialogFormat.DT_OK | DialogFormat.DT_INFORMATION;
@@ -71,8 +71,8 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator.Messages
             base(Severity.SV_ERROR)
         {
             ModuleName = "Platform Manager";
-            MainModuleNumber = 6;
-            SubModuleNumber = 1301;
+            MainModuleNumber = PlatformManagerCoordinator.MAIN_MODUL_NUMBER;
+            SubModuleNumber = PlatformManagerCoordinator.SUB_MODUL_NUMBER;
             MessageCode = 5;
 
             DialogFormat = DialogFormat.DT_OK | DialogFormat.DT_ERROR;
@@ -85,8 +85,8 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator.Messages
             : base(Severity.SV_ERROR)
         {
             ModuleName = "Platform Manager";
-            MainModuleNumber = 6;
-            SubModuleNumber = 1301;
+            MainModuleNumber = PlatformManagerCoordinator.MAIN_MODUL_NUMBER;
+            SubModuleNumber = PlatformManagerCoordinator.SUB_MODUL_NUMBER;
             MessageCode = 6;
 
             DialogFormat = DialogFormat.DT_OK | DialogFormat.DT_ERROR;
@@ -99,8 +99,8 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator.Messages
             : base(Severity.SV_ERROR)
         {
             ModuleName = "Platform Manager";
-            MainModuleNumber = 6;
-            SubModuleNumber = 1301;
+            MainModuleNumber = PlatformManagerCoordinator.MAIN_MODUL_NUMBER;
+            SubModuleNumber = PlatformManagerCoordinator.SUB_MODUL_NUMBER;
             MessageCode = 7;
 
             DialogFormat = DialogFormat.DT_OK | DialogFormat.DT_ERROR;
@@ -117,8 +117,8 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator.Messages
             : base(Severity.SV_INFO)
         {
             ModuleName = "Platform Manager";
-            MainModuleNumber = 6;
-            SubModuleNumber = 1301;
+            MainModuleNumber = PlatformManagerCoordinator.MAIN_MODUL_NUMBER;
+            SubModuleNumber = PlatformManagerCoordinator.SUB_MODUL_NUMBER;
             MessageCode = 8;
 
             DialogFormat = DialogFormat.DT_OK | DialogFormat.DT_ERROR;
@@ -131,8 +131,8 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator.Messages
             : base(Severity.SV_INFO)
         {
             ModuleName = "Platform Manager";
-            MainModuleNumber = 6;
-            SubModuleNumber = 1301;
+            MainModuleNumber = PlatformManagerCoordinator.MAIN_MODUL_NUMBER;
+            SubModuleNumber = PlatformManagerCoordinator.SUB_MODUL_NUMBER;
             MessageCode = 9;
 
             DialogFormat = DialogFormat.DT_OK | DialogFormat.DT_INFORMATION;
@@ -145,8 +145,8 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator.Messages
             : base(Severity.SV_INFO)
         {
             ModuleName = "Platform Manager";
-            MainModuleNumber = 6;
-            SubModuleNumber = 1301;
+            MainModuleNumber = PlatformManagerCoordinator.MAIN_MODUL_NUMBER;
+            SubModuleNumber = PlatformManagerCoordinator.SUB_MODUL_NUMBER;
             MessageCode = 10;
 
             DialogFormat = DialogFormat.DT_OK | DialogFormat.DT_ERROR;
@@ -159,8 +159,8 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator.Messages
             : base(Severity.SV_ERROR)
         {
             ModuleName = "Platform Manager";
-            MainModuleNumber = 6;
-            SubModuleNumber = 1301;
+            MainModuleNumber = PlatformManagerCoordinator.MAIN_MODUL_NUMBER;
+            SubModuleNumber = PlatformManagerCoordinator.SUB_MODUL_NUMBER;
             MessageCode = 11;
 
             DialogFormat = DialogFormat.DT_OK | DialogFormat.DT_ERROR;
@@ -175,8 +175,8 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator.Messages
         public  INFO_AdapterFound(Object adapterName) : base(Severity.SV_INFO)
         {
             ModuleName = "Platform Manager";
-            MainModuleNumber = 6;
-            SubModuleNumber = 1301;
+            MainModuleNumber = PlatformManagerCoordinator.MAIN_MODUL_NUMBER;
+            SubModuleNumber = PlatformManagerCoordinator.SUB_MODUL_NUMBER;
             MessageCode = 12;
 
             DialogFormat = DialogFormat.DT_OK | DialogFormat.DT_INFORMATION;
@@ -191,8 +191,8 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator.Messages
         public WARN_NoAdapterFound() : base(Severity.SV_WARNING)
         {
             ModuleName = "Platform Manager";
-            MainModuleNumber = 6;
-            SubModuleNumber = 1301;
+            MainModuleNumber = PlatformManagerCoordinator.MAIN_MODUL_NUMBER;
+            SubModuleNumber = PlatformManagerCoordinator.SUB_MODUL_NUMBER;
             MessageCode = 13;
 
             DialogFormat = DialogFormat.DT_OK | DialogFormat.DT_ERROR;
@@ -205,8 +205,8 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator.Messages
             base(Severity.SV_ERROR)
         {
             ModuleName = "Platform Manager";
-            MainModuleNumber = 6;
-            SubModuleNumber = 1301;
+            MainModuleNumber = PlatformManagerCoordinator.MAIN_MODUL_NUMBER;
+            SubModuleNumber = PlatformManagerCoordinator.SUB_MODUL_NUMBER;
             MessageCode = 14;
 
             // Only this message asks for abort, retry or ignore instead of OK.
@@ -221,8 +221,8 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator.Messages
             base(Severity.SV_INFO)
         {
             ModuleName = "Platform Manager";
-            MainModuleNumber = 6;
-            SubModuleNumber = 1301;
+            MainModuleNumber = PlatformManagerCoordinator.MAIN_MODUL_NUMBER;
+            SubModuleNumber = PlatformManagerCoordinator.SUB_MODUL_NUMBER;
             MessageCode = 15;
 
             DialogFormat = DialogFormat.DT_OK | DialogFormat.DT_ERROR;
