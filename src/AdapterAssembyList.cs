@@ -66,19 +66,10 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
                     
                     // Found Core Adapter
                     Object handleObjects = arg.m_handleObject;
-                    Object[] p2;
-                    Object o;
-                    if (handleObjects != null)
-                    {
-                        // Constructor arguments are, in order: the device handle object, the
-                        // item's device id and the coordinator.
-                        p2 = new Object[3] { handleObjects, devCache.DeviceId, caller };
-                    }
-                    else
-                    {
-                        p2 = new Object[3] { handleObjects, devCache.DeviceId, caller };
-                    }
-                    o = Activator.CreateInstance(CoreDeviceAdapterType, p2);
+                    // Constructor arguments are, in order: the device handle object, the
+                    // item's device id and the coordinator.
+                    Object[] p2 = new Object[3] { handleObjects, devCache.DeviceId, caller };
+                    Object o = Activator.CreateInstance(CoreDeviceAdapterType, p2);
                     if (o != null)
                     {
                         IDeviceAdapter iCoreAdapter = o as IDeviceAdapter;
@@ -227,7 +218,7 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
                 if (referencedAssemblys[i].Name.Contains("PlatformNavigator"))
                 {
                     foundDeviceLibAss = true;
-                    String fileName = path + Path.DirectorySeparatorChar + referencedAssemblys[i].Name.ToString() + ".dll";
+                    String fileName = path + Path.DirectorySeparatorChar + referencedAssemblys[i].Name + ".dll";
                     assNavigator = Assembly.LoadFile(fileName);
                 }                
                 ++i;
@@ -270,8 +261,7 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
                                 deviceLibVersion.Equals(assNames[j].Version.ToString()))//and Ass-Version is correct
                             {
                                 // Get Types exported from this assembly
-                                Type[] assTypes = null;
-                                assTypes = ass.GetTypes();
+                                Type[] assTypes = ass.GetTypes();
                                 //Suche Namen von benötigter Interface in refferenzierten Libraries
                                 int a = 0;
                                 bool interfaceNeeded = false;

@@ -90,19 +90,7 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
         public INavigatorNodes DeviceNodesInterface
         {
             get { return deviceNodesInterface; }
-            set 
-            {
-                // Both branches end with the field equal to value, so null simply clears the
-                // interface.
-                if (value != null)
-                {
-                    this.deviceNodesInterface = value;
-                }
-                else
-                {
-                    this.deviceNodesInterface = null;
-                }
-            }
+            set { this.deviceNodesInterface = value; }
         }
     }
 }

@@ -171,10 +171,9 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
             {
                 try
                 {
-                    INavigatorNodes tmp = null;
                     // Passes a null selection so the previously chosen device stays selected.
                     // Invoke exceptions are dropped.
-                    this.Invoke(new UpdateDelegate(this.UpdateSelectionBox), new object[] { tmp, itemList });
+                    this.Invoke(new UpdateDelegate(this.UpdateSelectionBox), new object[] { null, itemList });
                 }
                 catch (System.SystemException /*e*/)
                 { }

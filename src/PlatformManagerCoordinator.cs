@@ -118,7 +118,7 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
         {
 
             // Devices are matched by reference equality on this object, not by any name or id.
-            Object deviceCommunicationObject = (Object)arg.m_handleObject;
+            Object deviceCommunicationObject = arg.m_handleObject;
             DeviceState operationType = arg.m_deviceState;
 
             switch (operationType)
@@ -513,11 +513,11 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
         {
             if (hostingWindow.IsConfigurationPanelEnabled())
             {
-                return (Int32)1;
+                return 1;
             }
             else
             {
-                return (Int32)0;
+                return 0;
             }
         }
 
@@ -544,11 +544,11 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
         {
             if (hostingWindow.IsSplitOrientationHorizontal())
             {
-                return (Int32)1;
+                return 1;
             }
             else
             {
-                return (Int32)0;
+                return 0;
             }
         }
 
