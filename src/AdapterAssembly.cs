@@ -24,10 +24,10 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
                 set { eventManager = value; }
             }
 
-            public AdapterAssembly(Assembly ass, Object eventManger)
+            public AdapterAssembly(Assembly ass, Object eventManager)
             {
                 Ass = ass;
-                EventManager = eventManger;
+                EventManager = eventManager;
             }
 
         }

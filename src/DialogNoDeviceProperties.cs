@@ -33,7 +33,7 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
             // 
             this.Label_NoDeviceProperties.AutoSize = true;
             this.Label_NoDeviceProperties.Location = new System.Drawing.Point(40, 31);
-            this.Label_NoDeviceProperties.Name = "Label_NoDevicEpROPERTIES";
+            this.Label_NoDeviceProperties.Name = "Label_NoDeviceProperties";
             this.Label_NoDeviceProperties.Size = new System.Drawing.Size(150, 13);
             this.Label_NoDeviceProperties.TabIndex = 1;
             this.Label_NoDeviceProperties.Text = "No device properties available";

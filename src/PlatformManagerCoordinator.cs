@@ -57,11 +57,11 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
         private delegate void UpdateDeviceDelegate(String name, String text);
         AddDeviceDelegate addDeviceDelegater = null;
         RemoveDeviceDelegate removeDeviceDelegater = null;
-        UpdateDeviceDelegate udapteDeviceDelegater = null;
+        UpdateDeviceDelegate updateDeviceDelegater = null;
         TrayIconDelegate trayIconDelegater = null;
         
         PlatformManagerWindowHoster hostingWindow = null;
-        AdapterAssembyList adapterAssemblyList = null;
+        AdapterAssemblyList adapterAssemblyList = null;
         List<DeviceListItem> deviceList = null;
 
         MessageWrapper m_messageWrapper = null;
@@ -87,7 +87,7 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
                     // through Invoke to reach its UI thread.
                     if (hostingWindow.InvokeRequired)
                     {
-                        hostingWindow.Invoke(udapteDeviceDelegater, new Object[] { e.name, e.text });
+                        hostingWindow.Invoke(updateDeviceDelegater, new Object[] { e.name, e.text });
                     }
                     else
                     {
@@ -330,7 +330,7 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
 
             addDeviceDelegater = new AddDeviceDelegate(addDeviceDelegaterMethod);
             removeDeviceDelegater = new RemoveDeviceDelegate(removeDeviceDelegaterMethod);
-            udapteDeviceDelegater = new UpdateDeviceDelegate(updateDeviceDelegaterMethod);
+            updateDeviceDelegater = new UpdateDeviceDelegate(updateDeviceDelegaterMethod);
             trayIconDelegater = new TrayIconDelegate(trayIconDelegaterMethod);
 
             // Must run before the MessageWrapper is created so messages carry the localized module
@@ -369,7 +369,7 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
                 {
                      try
                      {
-                        adapterAssemblyList = new AdapterAssembyList(this, m_coordinatorContext);
+                        adapterAssemblyList = new AdapterAssemblyList(this, m_coordinatorContext);
                      }
                      catch
                      {
@@ -663,11 +663,11 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
         {
             if (m_COMCommunicationInterface != null)
             {
-                IPlatformManagerHelpProvider m_HelpProvider = m_COMCommunicationInterface as IPlatformManagerHelpProvider;
+                IPlatformManagerHelpProvider helpProvider = m_COMCommunicationInterface as IPlatformManagerHelpProvider;
 
-                if (m_HelpProvider != null)
+                if (helpProvider != null)
                 {
-                    m_HelpProvider.DisplayHelpMessage(iHelpId, helpFileName);
+                    helpProvider.DisplayHelpMessage(iHelpId, helpFileName);
                 }
             } 
         }
@@ -696,11 +696,11 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
         {
             if (m_COMCommunicationInterface != null)
             {
-                IPlatformManagerHelpProvider m_HelpProvider = m_COMCommunicationInterface as IPlatformManagerHelpProvider;
+                IPlatformManagerHelpProvider helpProvider = m_COMCommunicationInterface as IPlatformManagerHelpProvider;
 
-                if (m_HelpProvider != null)
+                if (helpProvider != null)
                 {
-                    m_HelpProvider.DisplayHelpMessage_2(iHelpId, helpFileName, handle);
+                    helpProvider.DisplayHelpMessage_2(iHelpId, helpFileName, handle);
                 }
             }
         }

@@ -123,11 +123,11 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
         {
             if(m_splitContainer.Orientation == Orientation.Horizontal)
             {
-                updateYSplittedPanals();
+                updateYSplittedPanels();
             }
             else // Orientation.Vertical
             {
-                updateXSplittedPanals();
+                updateXSplittedPanels();
             }
         }
 
@@ -135,7 +135,7 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
         /// With a horizontal splitter, SplitterDistance is the height of the navigator panel.
         /// Example: Height 273, distance 136, splitter width 4 gives a settings panel 133 high.
         /// </summary>
-        private void updateYSplittedPanals()
+        private void updateYSplittedPanels()
         {
             if ( ! m_splitContainer.Panel2Collapsed )
             {
@@ -156,7 +156,7 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
         /// With a vertical splitter, SplitterDistance is the width of the navigator panel, and the
         /// settings panel gets the remaining width minus the splitter.
         /// </summary>
-        private void updateXSplittedPanals()
+        private void updateXSplittedPanels()
         {
             if ( ! m_splitContainer.Panel2Collapsed )
             {
@@ -191,11 +191,11 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
                 {
                     if(m_splitContainer.Orientation == Orientation.Horizontal)
                     {
-                        updateYSplittedPanals();
+                        updateYSplittedPanels();
                     }
                     else // Orientation.Vertical
                     {
-                        updateXSplittedPanals();
+                        updateXSplittedPanels();
                     }
                 }
                 else

@@ -14,11 +14,11 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
     /// Holds every plug-in assembly in the bin folder that references the same device library
     /// version as the navigator and exports a PlatformManagerCoreAdapter type.
     /// </summary>
-    class AdapterAssembyList : System.Collections.Generic.List<AdapterAssembly>
+    class AdapterAssemblyList : System.Collections.Generic.List<AdapterAssembly>
     {
         private ICoordinatorContext m_coordinatorContext;
 
-        public AdapterAssembyList(PlatformManagerCoordinator coordinator, ICoordinatorContext context)
+        public AdapterAssemblyList(PlatformManagerCoordinator coordinator, ICoordinatorContext context)
         {
             m_coordinatorContext = context;
             // Assemblies must be collected before events are connected, because connectEvents
@@ -31,7 +31,7 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
         /// Maps the sender of a device-change event back to its plug-in assembly by reference
         /// identity with the stored event manager; returns null when no entry matches.
         /// </summary>
-        private System.Reflection.Assembly GetCurrentAssembyFromEventObject(object eventManagerObject)
+        private System.Reflection.Assembly GetCurrentAssemblyFromEventObject(object eventManagerObject)
         {
             foreach (AdapterAssembly ass in this)
             {
@@ -49,7 +49,7 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
         /// </summary>
         public DeviceListItem createNewDeviceInstance(PlatformManagerCoordinator caller, object eventManagerObject, DeviceUpdateEventArgs arg)
         {
-           Assembly ass = GetCurrentAssembyFromEventObject(eventManagerObject);
+           Assembly ass = GetCurrentAssemblyFromEventObject(eventManagerObject);
            DeviceListItem devCache = new DeviceListItem();
            // Check if core-device-adapter is contained in assembly
             Type CoreDeviceAdapterType = null;
@@ -68,8 +68,8 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
                     Object handleObjects = arg.m_handleObject;
                     // Constructor arguments are, in order: the device handle object, the
                     // item's device id and the coordinator.
-                    Object[] p2 = new Object[3] { handleObjects, devCache.DeviceId, caller };
-                    Object o = Activator.CreateInstance(CoreDeviceAdapterType, p2);
+                    Object[] constructorArguments = new Object[3] { handleObjects, devCache.DeviceId, caller };
+                    Object o = Activator.CreateInstance(CoreDeviceAdapterType, constructorArguments);
                     if (o != null)
                     {
                         IDeviceAdapter iCoreAdapter = o as IDeviceAdapter;
@@ -107,13 +107,13 @@ namespace torneTec.ConfigurationDesk.PlatformManagerCoordinator
                     }
                 }
                     // Now create instance
-                    Object[] param1 = new Object[3] { null, -1, null };
+                    Object[] constructorArguments = new Object[3] { null, -1, null };
                     object o = null;
                     try
                     {
                         // Constructor failures are swallowed, leaving o null so that the error
                         // message below is submitted.
-                        o = Activator.CreateInstance(managerType, param1);
+                        o = Activator.CreateInstance(managerType, constructorArguments);
                     }
                     catch (System.SystemException /*ex*/)
                     { }
